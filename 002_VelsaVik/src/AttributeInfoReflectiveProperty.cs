@@ -1,0 +1,76 @@
+using VelsaVik.XML;
+using VelsaVik.Reflection;
+
+namespace VelsaVik
+{
+    /// <summary>
+    /// Property writer used when markup attributes on the class may rename elements and attributes.
+    /// </summary>
+    public class AttributeInfoReflectiveProperty : ReflectiveProperty
+    {
+        public AttributeInfoReflectiveProperty(System.Reflection.PropertyInfo propertyInfo, bool isList, Attributes classMarkUpAttributesXml, GetterMethod getter, SetterMethod setter) :
+            base(propertyInfo, isList, classMarkUpAttributesXml, getter, setter)
+        {
+
+        }
+
+        public override void Write(System.Text.StringBuilder stringStream, object source, VelsaVik.Reflection.Interfaces.ISimpleSerializer serializer)
+        {
+            string stringValue = null;
+
+            if (isList)
+            {
+                int totalNumberOfAttributes = 0;
+                // The same lookup runs again for the closing tag, with the index reset to 0, so
+                // the open and close names come from the same query.
+                var attribtueElementName = this.ClassMarkUpAttributesXml.GetXmlArrayAttributeValue( ref totalNumberOfAttributes );
+                stringStream.AppendFormat("<{0}>", attribtueElementName );
+
+                var value = this.getter.objectGetter(source);
+                foreach (var item in (System.Collections.IEnumerable)value)
+                {
+                    serializer.Serialize(stringStream, item);
+                }
+
+                totalNumberOfAttributes = 0;
+                stringStream.AppendFormat("</{0}>", ClassMarkUpAttributesXml.GetXmlArrayAttributeValue(ref totalNumberOfAttributes));
+            }
+            else
+            {
+                int totalNumberOfAttributes = this.ClassMarkUpAttributesXml.Count;
+
+                int index = 0;
+                // An index of -1 after this call means no attribute-name override was found. In
+                // that case the property name, or a child element, is used.
+                var xmlElementName = this.ClassMarkUpAttributesXml.GetXmlAttributeAttribute(ref index);
+                bool isXmlAttributeType = serializer.GetAttributeTypes().Contains(info.PropertyType);
+                if (isXmlAttributeType)
+                {
+                    stringValue = getter.GetStringValue(type, source);
+                }
+                // When an override exists, the property is written as an attribute even if it is
+                // not a basic type. Its value is then null, so Convert.ToString gives an empty
+                // attribute.
+                if ( index != -1 )
+                {
+                    serializer.WriteXmlAttribute(stringStream, this, stringValue, xmlElementName);
+                }
+                else
+                {
+                    if (isXmlAttributeType)
+                    {
+                        serializer.WriteXmlAttribute(stringStream, this, stringValue, info.Name);
+                    }
+                    else
+                    {
+                        var objectValue = this.getter.objectGetter(source);
+                        if (objectValue != null)
+                        {
+                            serializer.Serialize(stringStream, objectValue);
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Linq.Expressions;
+using System.Reflection;
+namespace VelsaVik.Reflection
+{
+    /// <summary>
+    /// Typed setters compiled from expression trees to avoid boxing and reflection on each call.
+    /// Only the field whose type exactly matches the property type is non-null.
+    /// </summary>
+    public class SetterMethod
+    {
+        public Func<object, Int32, object> int32Setter;
+        public Func<object, bool, object> boolSetter;
+        public Func<object, byte, object> byteSetter;
+        public Func<object, sbyte, object> sbyteSetter;
+        public Func<object, char, object> charSetter;
+        public Func<object, decimal, object> decimalSetter;
+        public Func<object, double, object> doubleSetter;
+        public Func<object, float, object> singleSetter;
+        public Func<object, uint, object> uInt32Setter;
+        public Func<object, Int64, object> int64Setter;
+        /// <summary>
+        /// This field is typed Int64, so a ulong property never gets a compiled setter here.
+        /// </summary>
+        public Func<object, Int64, object> uint64Setter;
+        public Func<object, Int16, object> int16Setter;
+        public Func<object, UInt16, object> uint16Setter;
+        public Func<object, string, object> stringSetter;
+        public Func<object, DateTime, object> dateTimeSetter;
+        public Func<object, object, object> objectSetter;
+
+        public SetterMethod(PropertyInfo info)
+        {
+            int32Setter = GetValueSetter<Int32>(info);
+            boolSetter = GetValueSetter<bool>(info);
+            byteSetter = GetValueSetter<byte>(info);
+            sbyteSetter = GetValueSetter<sbyte>(info);
+            charSetter = GetValueSetter<char>(info);
+            decimalSetter = GetValueSetter<decimal>(info);
+            doubleSetter = GetValueSetter<double>(info);
+            singleSetter = GetValueSetter<float>(info);
+            uInt32Setter = GetValueSetter<uint>(info);
+            int64Setter = GetValueSetter<Int64>(info);
+            uint64Setter = GetValueSetter<Int64>(info);
+            int16Setter = GetValueSetter<Int16>(info);
+            // Tags and setters differ for ushort: the tag is never UInt16 for ushort, and
+            // uint16Setter is only built for an exact ushort property.
+            uint16Setter = GetValueSetter<UInt16>(info);
+            stringSetter = GetValueSetter<string>(info);
+            dateTimeSetter = GetValueSetter<DateTime>(info);
+            objectSetter = GetValueSetter<object>(info);
+        }
+
+        /// <summary>
+        /// For object-typed properties only. Any scalar tag throws ArgumentException. The
+        /// reflection SetValue is used instead of a compiled setter.
+        /// </summary>
+        public void SetValue(ReflectiveProperty reflectiveProperty, object parentObject, object value)
+        {
+            if (reflectiveProperty.type != ReflectiveProperty.QuickType.UnDefinedObject)
+            {
+                throw new ArgumentException();
+            }
+            reflectiveProperty.info.SetValue(parentObject, value, null); 
+        }
+
+        /// <summary>
+        /// The value is parsed and then the setter for the tag is called. If the property type does
+        /// not exactly equal the parse type, for example int?, that setter is null and calling it
+        /// throws NullReferenceException. Parse throws FormatException on bad text.
+        /// </summary>
+        public void SetValue(ReflectiveProperty.QuickType type, object parentObject, string value)
+        {
+            if (type == ReflectiveProperty.QuickType.Boolean)
+            {
+                this.boolSetter(parentObject, System.Boolean.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.Int32)
+            {
+                this.int32Setter(parentObject, System.Int32.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.Boolean)
+            {
+                this.boolSetter(parentObject, System.Boolean.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.Byte)
+            {
+                this.byteSetter(parentObject, System.Byte.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.SByte)
+            {
+                this.sbyteSetter(parentObject, System.SByte.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.Char)
+            {
+                this.charSetter(parentObject, System.Char.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.Decimal)
+            {
+                this.decimalSetter(parentObject, System.Decimal.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.Double)
+            {
+                this.doubleSetter(parentObject, System.Double.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.Single)
+            {
+                this.singleSetter(parentObject, System.Single.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.UInt32)
+            {
+                this.uInt32Setter(parentObject, System.UInt32.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.Int64)
+            {
+                this.int64Setter(parentObject, System.Int64.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.Int64)
+            {
+                this.int64Setter(parentObject, System.Int64.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.Int16)
+            {
+                this.int16Setter(parentObject, System.Int16.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.UInt16)
+            {
+                this.int16Setter(parentObject, System.Int16.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.String)
+            {
+                this.stringSetter(parentObject, value);
+            }
+            else if (type == ReflectiveProperty.QuickType.DateTime)
+            {
+                this.dateTimeSetter(parentObject, System.DateTime.Parse(value));
+            }
+            else if (type == ReflectiveProperty.QuickType.UnDefinedObject)
+            {
+                this.objectSetter(parentObject, value);
+            }
+            else
+            {
+                throw new NotImplementedException() ;
+            }
+        }
+
+        static Func<object, T, object> GetValueSetter<T>(PropertyInfo info)
+        {
+            // Returns null unless T is exactly the property type. For a Nullable property, every
+            // typed setter stays null.
+            if (typeof(T) != info.PropertyType) return null;
+
+            // Returns null for a read-only property or a non-public setter, and the Parameters
+            // call below then throws.
+            var setMethod = info.GetSetMethod();
+
+            var parameter = Expression.Parameter(typeof(object), "instance");
+            var parameter2 = Expression.Parameter(typeof(T), "parameters");
+
+            var callParameters = new List<Expression>();
+            var callingParameters = setMethod.GetParameters();
+            callParameters.Add(parameter2);
+
+            // The instance is converted to the reflected type, so callers must pass an object of
+            // that type or the cast throws InvalidCastException.
+            var instance = setMethod.IsStatic ? null : Expression.Convert(parameter, setMethod.ReflectedType);
+
+            var instanceCall = Expression.Call(instance, setMethod, callParameters);
+            var result = Expression.Lambda<Action<object, T>>(instanceCall, parameter, parameter2);
+            var executeMethod = result.Compile();
+
+            // Wrapped as a Func that returns null, to fit the field signatures above.
+            return (instance2, parameters) =>
+            {
+                executeMethod(instance2, parameters);
+                return null;
+            };
+        }
+         
+
+    }
+}
