@@ -18,12 +18,12 @@ namespace VelsaVik.Reflection
         }
 
         /// <summary>
-        /// Each call builds a new wrapper from the supplied reflection data, getter and class
+        /// Each call builds a new wrapper from the supplied reflection data, getter, setter and class
         /// markup attributes.
         /// </summary>
-        public override ReflectiveProperty CreatePropertyType(PropertyInfo propertyInfo, bool isList, Attributes classMarkUpAttributesXml, GetterMethod getter)
+        public override ReflectiveProperty CreatePropertyType(PropertyInfo propertyInfo, bool isList, Attributes classMarkUpAttributesXml, GetterMethod getter, SetterMethod setter)
         {
-            return new ReflectiveProperty(propertyInfo, isList, classMarkUpAttributesXml, getter);
+            return new ReflectiveProperty(propertyInfo, isList, classMarkUpAttributesXml, getter, setter);
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using VelsaVik.Serialization;
-using VelsaVik.Serialization.Attributes;
 using VelsaVik.Reflection;
 using System.Diagnostics;
 using System.Windows.Controls;
