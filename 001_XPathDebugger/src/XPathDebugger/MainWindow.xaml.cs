@@ -85,7 +85,7 @@ namespace XPathDebugger
         {
             // Replaces the whole data set on each click; GridData then shows the first table of
             // the new set.
-            dsTemp = XmlHelpers.ToDataSet(XmlHelpers.GetElementString(this.textBox1.Text.ToString(), GetString(this.textBoxXml)));
+            dsTemp = VelsaVik.XML.XmlHelpers.ToDataSet(VelsaVik.XML.XmlHelpers.GetElementString(this.textBox1.Text.ToString(), GetString(this.textBoxXml)));
         }
 
         private void textBoxXml_TextChanged_1(object sender, TextChangedEventArgs e)
