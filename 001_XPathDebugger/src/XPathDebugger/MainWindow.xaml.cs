@@ -86,6 +86,7 @@ namespace XPathDebugger
             // Replaces the whole data set on each click; GridData then shows the first table of
             // the new set.
             dsTemp = VelsaVik.XML.XmlHelpers.ToDataSet(VelsaVik.XML.XmlHelpers.GetElementString(this.textBox1.Text.ToString(), GetString(this.textBoxXml)));
+            dataGridResults.ItemsSource = GridData;
         }
 
         private void textBoxXml_TextChanged_1(object sender, TextChangedEventArgs e)
