@@ -111,13 +111,9 @@ namespace VelsaVik.Reflection
 			}
 			else if ( TypeOfT == typeof( short ) )
 			{
-				type = QuickType.UInt16;
+				type = QuickType.Int16;
 			}
-			else if ( TypeOfT == typeof( short ) )
-			{
-				type = QuickType.UInt16;
-			}
-			else if ( TypeOfT == typeof( short ) )
+			else if ( TypeOfT == typeof( ushort ) )
 			{
 				type = QuickType.UInt16;
 			}

@@ -22,10 +22,7 @@ namespace VelsaVik.Reflection
         public Func<object, float, object> singleSetter;
         public Func<object, uint, object> uInt32Setter;
         public Func<object, Int64, object> int64Setter;
-        /// <summary>
-        /// This field is typed Int64, so a ulong property never gets a compiled setter here.
-        /// </summary>
-        public Func<object, Int64, object> uint64Setter;
+        public Func<object, UInt64, object> uint64Setter;
         public Func<object, Int16, object> int16Setter;
         public Func<object, UInt16, object> uint16Setter;
         public Func<object, string, object> stringSetter;
@@ -44,10 +41,8 @@ namespace VelsaVik.Reflection
             singleSetter = GetValueSetter<float>(info);
             uInt32Setter = GetValueSetter<uint>(info);
             int64Setter = GetValueSetter<Int64>(info);
-            uint64Setter = GetValueSetter<Int64>(info);
+            uint64Setter = GetValueSetter<UInt64>(info);
             int16Setter = GetValueSetter<Int16>(info);
-            // Tags and setters differ for ushort: the tag is never UInt16 for ushort, and
-            // uint16Setter is only built for an exact ushort property.
             uint16Setter = GetValueSetter<UInt16>(info);
             stringSetter = GetValueSetter<string>(info);
             dateTimeSetter = GetValueSetter<DateTime>(info);
@@ -118,9 +113,9 @@ namespace VelsaVik.Reflection
             {
                 this.int64Setter(parentObject, System.Int64.Parse(value));
             }
-            else if (type == ReflectiveProperty.QuickType.Int64)
+            else if (type == ReflectiveProperty.QuickType.UInt64)
             {
-                this.int64Setter(parentObject, System.Int64.Parse(value));
+                this.uint64Setter(parentObject, System.UInt64.Parse(value));
             }
             else if (type == ReflectiveProperty.QuickType.Int16)
             {
@@ -128,7 +123,7 @@ namespace VelsaVik.Reflection
             }
             else if (type == ReflectiveProperty.QuickType.UInt16)
             {
-                this.int16Setter(parentObject, System.Int16.Parse(value));
+                this.uint16Setter(parentObject, System.UInt16.Parse(value));
             }
             else if (type == ReflectiveProperty.QuickType.String)
             {

@@ -16,8 +16,7 @@ namespace VelsaVik.XML
         public static XmlElement GetElements(string XmlFragement)
         {
             XmlElements xmlElements = new XmlElements();
-            // ASCII turns non-ASCII characters into '?' before parsing.
-            byte[] encodedBytes = Encoding.ASCII.GetBytes(XmlFragement);
+            byte[] encodedBytes = Encoding.UTF8.GetBytes(XmlFragement);
             MemoryStream memoryStream = new MemoryStream(encodedBytes);
             // XmlReader.Create defaults to a single root, so a fragment with several top-level
             // elements throws.
@@ -104,7 +103,7 @@ namespace VelsaVik.XML
         public static XmlElements GetFlattenedElements(string XmlFragement)
         {
             XmlElements xmlElements = new XmlElements();
-            byte[] encodedBytes = Encoding.ASCII.GetBytes(XmlFragement);
+            byte[] encodedBytes = Encoding.UTF8.GetBytes(XmlFragement);
             MemoryStream memoryStream = new MemoryStream(encodedBytes);
             XmlReader xmlReader = XmlReader.Create(memoryStream);
 
