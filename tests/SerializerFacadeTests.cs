@@ -16,7 +16,7 @@ public class SerializerFacadeTests
     {
         IPodConnector iPodConnector = new IPodConnector() { Version = "1.1a" };
         Stereo stereo = new Stereo() { Make = "alpine", Watts = "1000", Screen = new Screen() { Size = "4 inch" }, IPodConnector = new IPodConnector() { Version = "2b" } };
-        return new Car() { brake = "5 piston", wheel = "22", Stereo = stereo, IPodConnector = iPodConnector, FactoryDate = new DateTime(2019, 3, 4, 5, 6, 7) };
+        return new Car() { brake = "5 & <piston> \"x\"", wheel = "22", Stereo = stereo, IPodConnector = iPodConnector, FactoryDate = new DateTime(2019, 3, 4, 5, 6, 7) };
     }
 
     static CashFlowReport NewReport()
@@ -38,7 +38,7 @@ public class SerializerFacadeTests
 
         Assert.Equal(car.FactoryDate, copy.FactoryDate);
         Assert.Equal("22", copy.wheel);
-        Assert.Equal("5 piston", copy.brake);
+        Assert.Equal(car.brake, copy.brake);
         Assert.Equal("1.1a", copy.IPodConnector.Version);
         Assert.Equal("alpine", copy.Stereo.Make);
         Assert.Equal("1000", copy.Stereo.Watts);
@@ -71,16 +71,6 @@ public class SerializerFacadeTests
             Assert.Equal(report.CashFlows[i].TradeType, copy.CashFlows[i].TradeType);
             Assert.Equal(13, copy.CashFlows[i].TradeCurrencyType);
         }
-    }
-
-    [Fact]
-    public void AttributeTextWithMarkupCharactersComesBackUnchanged()
-    {
-        Screen screen = new Screen() { Size = "a & b < c > d \"e\"" };
-
-        Screen copy = SerializerFacade.Deserialize<Screen>(SerializerFacade.SerializeBasic(screen).ToString());
-
-        Assert.Equal(screen.Size, copy.Size);
     }
 
     public class AllBasicTypes

@@ -18,22 +18,16 @@ namespace XMLViewer
         }
 
         private TreeView treeView = new TreeView();
-        private XmlDocument document;
 
         /// <summary>
-        /// Gets or sets the document shown; setting it rebuilds the whole tree
+        /// Sets the document shown; each set rebuilds the whole tree
         /// </summary>
         public XmlDocument xmlDocument
         {
-            get
-            {
-                return document;
-            }
             set
             {
-                document = value;
                 treeView.Items.Clear();
-                treeView.Items.Add(CreateItem(document.DocumentElement));
+                treeView.Items.Add(CreateItem(value.DocumentElement));
             }
         }
 
