@@ -93,5 +93,34 @@ public class XPathDebuggerTests
         Assert.False(unset.HasAttribute("regressionSlope"));
         Assert.Equal("2022-06-30T00:00:00", set.GetAttribute("endDate"));
         Assert.Equal("0.95", set.GetAttribute("regressionSlope"));
+        Assert.Equal("false", unset.GetAttribute("useCleanFairValue"));
+
+        hedge.UseCleanFairValue = true;
+        hedge.OptionExcludeTimeValue = true;
+        XmlElement flags = SerializeHedge(hedge);
+        FlexibleCFHedgeEntity copy = (FlexibleCFHedgeEntity)new XmlSerializer(typeof(FlexibleCFHedgeEntity)).Deserialize(new StringReader(flags.OuterXml));
+
+        Assert.Equal("true", flags.GetAttribute("optionExcludeTimeValue"));
+        Assert.Equal(hedge.EndDate, copy.EndDate);
+        Assert.Equal(0.95, copy.RegressionSlope);
+        Assert.Equal(true, copy.UseCleanFairValue);
+        Assert.Equal(true, copy.OptionExcludeTimeValue);
+    }
+
+    [Fact]
+    public void GetBetweenExcludeTokensGivesEmptyForAnEmptyOrMisplacedPair()
+    {
+        int end;
+        Assert.Equal("", Utilities.Util.GetBetweenExcludeTokens("[]x]", "[", "]", 0));
+        Assert.Equal("", Utilities.Util.GetBetweenExcludeTokens("[]x]", "[", "]", 0, out end));
+        Assert.Equal("", Utilities.Util.getMatch("]a[", new Utilities.Util.Match() { Start = "[", End = "]" }));
+        Assert.Equal("a", Utilities.Util.getMatch("<p>[a]</p>", new Utilities.Util.Match() { Start = "<p>", End = "</p>", EmbeddedMatches = { new Utilities.Util.Match() { Start = "[", End = "]" } } }));
+    }
+
+    [Fact]
+    public void OlderToDataSetKeepsNonAsciiValuesAndGivesAnEmptyTableForNoMatch()
+    {
+        Assert.Equal("Zürich", XPathDebugger.XmlHelpers.ToDataSet("<root><t n=\"Zürich\" /></root>").Tables[0].Rows[0]["n"]);
+        Assert.Equal(0, XPathDebugger.XmlHelpers.ToDataSet("<root></root>").Tables[0].Rows.Count);
     }
 }

@@ -18,8 +18,8 @@ namespace SimpleSerialization
     class SimpleSerialization : IFormatter
     {
         /// <summary>
-        /// Per-type cache of GetProperties results, shared by every instance; it is a plain
-        /// Dictionary with no locking, so concurrent Serialize calls can race on it.
+        /// Per-type cache of GetProperties results, shared by every instance; Serialize locks it
+        /// while it looks up or adds a type.
         /// </summary>
         static Dictionary<Type, PropertyInfo[]> propertyCache = new Dictionary<Type, PropertyInfo[]>();
         #region IFormatter Members
@@ -50,14 +50,17 @@ namespace SimpleSerialization
             Type type = graph.GetType();
             // First call for a type reflects and caches its public properties; later calls reuse
             // the same array.
-            if (!propertyCache.ContainsKey(graph.GetType()))
+            lock (propertyCache)
             {
-                properties = graph.GetType().GetProperties();
-                propertyCache.Add(type, properties);
-            }
-            else
-            {
-                properties = propertyCache[type];
+                if (!propertyCache.ContainsKey(graph.GetType()))
+                {
+                    properties = graph.GetType().GetProperties();
+                    propertyCache.Add(type, properties);
+                }
+                else
+                {
+                    properties = propertyCache[type];
+                }
             }
 
             // Closing this writer also closes the caller's stream, so each stream takes exactly

@@ -67,18 +67,20 @@ namespace Utilities
             return list;
         }
         /// <summary>
-        /// The Contains checks do not account for startMatch. Searching for the end token starts
-        /// one character past Start, so an end token right after the start token is skipped. For
-        /// example, "[]x]" with "[" and "]" gives "]x".
+        /// The Contains checks do not account for startMatch. An end token that only comes before
+        /// the start token gives an empty string, and so does "[]x]" with "[" and "]".
         /// </summary>
         public static string GetBetweenExcludeTokens(string strSource, string strStart, string strEnd, int startMatch)
         {
             if (strSource.Contains(strStart) && strSource.Contains(strEnd))
             {
                 int Start = strSource.IndexOf(strStart, startMatch) + strStart.Length;
-                int End = strSource.IndexOf(strEnd, Start + 1);
-                string result = strSource.Substring(Start, End - Start);
-                return result;
+                int End = strSource.IndexOf(strEnd, Start);
+                if (End != -1)
+                {
+                    string result = strSource.Substring(Start, End - Start);
+                    return result;
+                }
             }
             return string.Empty;
         }
@@ -105,7 +107,7 @@ namespace Utilities
 
                     // When no end token follows, End is -1 and Substring throws; the catch turns
                     // that into an empty result.
-                    End = strSource.IndexOf(strEnd, Start + 1);
+                    End = strSource.IndexOf(strEnd, Start);
                     result = strSource.Substring(Start, End - Start);
                     End = End + strEnd.Length;
                     return result;

@@ -23,7 +23,7 @@ namespace XPathDebugger
             XmlElements elements = new XmlElements();
 
             // get byte of fragment
-            byte[] byteArray = Encoding.ASCII.GetBytes(XmlFragement);
+            byte[] byteArray = Encoding.UTF8.GetBytes(XmlFragement);
 
             // memory stream
             MemoryStream stream = new MemoryStream(byteArray);
@@ -112,17 +112,20 @@ namespace XPathDebugger
             // create dataset
             DataSet dataSet = new DataSet();
             // Row i lines up with element i because rows are added in the same order; an attribute
-            // not among the first element's columns throws, and an empty element list throws at
-            // index 0.
+            // not among the first element's columns throws, and an empty element list gives an
+            // empty table.
             dataSet.Tables.Add();
 
             // create columns for first element
 
-            foreach (XPathDebugger.XmlAttribute attribute in elements[0].Attributes)
+            if (elements.Count > 0)
             {
-                // create column
-                DataColumn column = new DataColumn(attribute.Name);
-                dataSet.Tables[0].Columns.Add(column);
+                foreach (XPathDebugger.XmlAttribute attribute in elements[0].Attributes)
+                {
+                    // create column
+                    DataColumn column = new DataColumn(attribute.Name);
+                    dataSet.Tables[0].Columns.Add(column);
+                }
             }
 
             // fill up rows

@@ -56,15 +56,13 @@ namespace CALNORIO.ControlBase
         {
             get
             {
-                // Reads the stored width value, which may not match the rendered width once the
-                // column is Auto.
+                // Reads the width value of the left column, in pixels once a width has been set.
                 return grid.ColumnDefinitions[0].Width.Value;
             }
             set
             {
-                // Replaces column 0 with an Auto column; Auto sizes to content, so the given
-                // number is kept but does not fix the width.
-                grid.ColumnDefinitions[0] = new ColumnDefinition() { Width = new GridLength(value, GridUnitType.Auto) };
+                // Replaces column 0 with a column of the given width in pixels.
+                grid.ColumnDefinitions[0] = new ColumnDefinition() { Width = new GridLength(value, GridUnitType.Pixel) };
             }
         }
 

@@ -338,9 +338,9 @@ namespace SYTERIO.HES.Common.Entity
             // Reads .Value, so this throws when the field is null; the Specified flag below is
             // what keeps the serializer from calling it then.
             get { return this.dollarOffsetTestingStatus.Value; }
-            // The empty setter exists so the serializer accepts the property; on read the
-            // attribute value is dropped and the nullable field stays as it was.
-            set { }
+            // The serializer needs a setter to write the property; on read it fills the nullable
+            // field.
+            set { this.dollarOffsetTestingStatus = value; }
         }
 
         /// <summary>
@@ -350,7 +350,7 @@ namespace SYTERIO.HES.Common.Entity
         public double XmlDollarOffsetTestingEffectiveness
         {
             get { return this.dollarOffsetTestingEffectiveness.Value; }
-            set { }
+            set { this.dollarOffsetTestingEffectiveness = value; }
         }       
 
         /// <summary>
@@ -360,7 +360,7 @@ namespace SYTERIO.HES.Common.Entity
         public bool XmlRegressionTestingStatus
         {
             get { return this.regressionTestingStatus.Value; }
-            set { }
+            set { this.regressionTestingStatus = value; }
         }
 
         /// <summary>
@@ -370,7 +370,7 @@ namespace SYTERIO.HES.Common.Entity
         public double XmlRegressionRSquare
         {
             get { return this.regressionRSquare.Value; }
-            set { } 
+            set { this.regressionRSquare = value; } 
         }
 
         /// <summary>
@@ -380,7 +380,7 @@ namespace SYTERIO.HES.Common.Entity
         public double XmlRegressionSlope
         {
             get { return this.regressionSlope.Value; }
-            set { }
+            set { this.regressionSlope = value; }
         }
 
         /// <summary>
@@ -390,7 +390,7 @@ namespace SYTERIO.HES.Common.Entity
         public double XmlRegressionTTest
         {
             get { return this.regressionTTest.Value; }
-            set { }
+            set { this.regressionTTest = value; }
         }
 
         /// <summary>
@@ -400,7 +400,7 @@ namespace SYTERIO.HES.Common.Entity
         public double XmlRegressionFTest
         {
             get { return this.regressionFTest.Value; }
-            set { }
+            set { this.regressionFTest = value; }
         }
 
         /// <summary>
@@ -497,7 +497,7 @@ namespace SYTERIO.HES.Common.Entity
         {
             // Throws when endDate is null; it is guarded by XmlEndDateSpecified.
             get { return this.endDate.Value; }
-            set { }
+            set { this.endDate = value; }
         }
 
         /// <summary>
@@ -506,9 +506,9 @@ namespace SYTERIO.HES.Common.Entity
         [XmlAttributeAttribute("useCleanFairValue")]
         public bool XmlUseCleanFairValue
         {
-            // Getter only, like XmlOptionExcludeTimeValue below; it still depends on its Specified
-            // flag to avoid reading a null Value.
+            // Depends on its Specified flag to avoid reading a null Value.
             get { return this.useCleanFairValue.Value; }
+            set { this.useCleanFairValue = value; }
         }
 
         /// <summary>
@@ -518,6 +518,7 @@ namespace SYTERIO.HES.Common.Entity
         public bool XmlOptionExcludeTimeValue
         {
             get { return this.optionExcludeTimeValue.Value; }
+            set { this.optionExcludeTimeValue = value; }
         }
       
         /// <summary>
