@@ -1,13 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using System.Xml.Serialization;
 using Example;
 using VelsaVik;
 using VelsaVik.Reflection;
 using VelsaVik.Serialization;
 using Xunit;
 
-// The reflection caches are static, unsynchronized dictionaries.
+// The reflection caches are static: which test first caches a type decides what the others get.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class SerializerFacadeTests
@@ -114,6 +116,7 @@ public class SerializerFacadeTests
     public void SerializeWithAttributeInformationUsesTheXmlMarkupNames()
     {
         CashFlowReport report = NewReport();
+        report.CashFlowEndDate = new DateTime(2030, 1, 1);
         MemoryStream stream = new MemoryStream();
         SerializerFacade.SerializeWithAttributeInformation(report, stream);
         stream.Position = 0;
@@ -131,7 +134,65 @@ public class SerializerFacadeTests
             Assert.Equal("CAPFLOOR2", ((XmlElement)root.SelectNodes("cashFlows/CashFlow")[2]).GetAttribute("tradeType"));
             Assert.NotNull(root.SelectSingleNode("summaryCashFlows"));
             Assert.DoesNotContain("CashFlowEndDate", xml);
+            Assert.Null(root.SelectSingleNode("DateTime"));
         }
+
+        XmlDocument marked = new XmlDocument();
+        marked.LoadXml(SerializerFacade.SerializeWithAttributeInformation(new Marked() { Count = 2, Buses = new List<Bus>() { new Bus() { Line = "7" } } }).ToString());
+        Assert.Equal("2", marked.DocumentElement.GetAttribute("Count"));
+        Assert.Equal("7", ((XmlElement)marked.DocumentElement.SelectSingleNode("Buses/Bus")).GetAttribute("Line"));
+    }
+
+    public class Marked
+    {
+        [XmlAttributeAttribute]
+        public int Count { get; set; }
+        public List<Bus> Buses { get; set; }
+        public List<Bus> Spares { get; set; }
+    }
+
+    public class Bus
+    {
+        public string Line { get; set; }
+    }
+
+    public class Garage
+    {
+        public Car First { get; set; }
+        public Car Second { get; set; }
+        public List<Car> Cars { get; set; }
+        public List<Bus> Buss { get; set; }
+    }
+
+    [Fact]
+    public void TypeWithoutBasicPropertiesRoundTripsTwoObjectsOfOneTypeAndItsLists()
+    {
+        Garage garage = new Garage() { First = new Car() { wheel = "1" }, Second = new Car() { wheel = "2" }, Buss = new List<Bus>() { new Bus() { Line = "7" } } };
+
+        Garage copy = SerializerFacade.Deserialize<Garage>(SerializerFacade.SerializeBasic(garage).ToString());
+
+        Assert.Equal("1", copy.First.wheel);
+        Assert.Equal("2", copy.Second.wheel);
+        Assert.Null(copy.Cars);
+        Assert.Equal("7", copy.Buss[0].Line);
+    }
+
+    public class Counted
+    {
+        public string Name { get; set; }
+        public int? Count { get; set; }
+        public int NameLength { get { return Name.Length; } }
+    }
+
+    [Fact]
+    public void ReadOnlyPropertyIsWrittenButNotReadAndNullableAttributeIsRead()
+    {
+        Assert.Contains("NameLength=\"3\"", SerializerFacade.SerializeBasic(new Counted() { Name = "abc" }).ToString());
+
+        Counted copy = SerializerFacade.Deserialize<Counted>("<Counted Name=\"abc\" NameLength=\"3\" Count=\"4\"></Counted>");
+
+        Assert.Equal("abc", copy.Name);
+        Assert.Equal(4, copy.Count);
     }
 
     [Fact]

@@ -24,6 +24,7 @@ public class XmlHelpersTests
         Assert.Equal(2, table.Rows.Count);
         Assert.Equal("2", table.Rows[1]["id"]);
         Assert.Equal("b", table.Rows[1]["name"]);
+        Assert.Equal(0, XmlHelpers.ToDataSet(XmlHelpers.GetElementString("//missing", Trades)).Tables[0].Rows.Count);
     }
 
     [Fact]
@@ -42,5 +43,9 @@ public class XmlHelpersTests
         Assert.Equal(2, root.ChildElements.Count);
         Assert.Equal("c", root.ChildElements[0].ChildElements[0].Name);
         Assert.Equal("Zürich", root.ChildElements[1].Attributes["n"]);
+
+        XmlElement parent = XmlHelpers.GetElements("<a><b /><c /></a>");
+        Assert.Equal("a", parent.Name);
+        Assert.Equal(2, parent.ChildElements.Count);
     }
 }

@@ -21,17 +21,21 @@ namespace VelsaVik
         {
             ObjectInfo objectInfo = null;
 
-            // reuse the cached ObjectInfo for this type, otherwise create it and store it in the cache
-            if (objectInfoList.ContainsKey(sourceType))
+            // reuse the cached ObjectInfo for this type, otherwise create it and store it in the cache;
+            // the lock keeps serializers on other threads out while the entry is looked up or added
+            lock (objectInfoList)
             {
-                objectInfo = objectInfoList[sourceType];
-            }
-            else
-            {
-                // The first caller's source, serializer and basicTypes are kept in the cached
-                // entry for later calls as well.
-                objectInfo = new AttributeInfoObjectInfo(sourceType, source, serializer, basicTypes);
-                objectInfoList.Add(sourceType, objectInfo);
+                if (objectInfoList.ContainsKey(sourceType))
+                {
+                    objectInfo = objectInfoList[sourceType];
+                }
+                else
+                {
+                    // The first caller's source, serializer and basicTypes are kept in the cached
+                    // entry for later calls as well.
+                    objectInfo = new AttributeInfoObjectInfo(sourceType, source, serializer, basicTypes);
+                    objectInfoList.Add(sourceType, objectInfo);
+                }
             }
             return objectInfo;
         }

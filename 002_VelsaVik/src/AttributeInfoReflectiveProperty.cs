@@ -18,22 +18,35 @@ namespace VelsaVik
         {
             string stringValue = null;
 
+            // An ignored basic-typed property still goes to WriteXmlAttribute, which may close the
+            // start tag; an ignored object or list writes nothing.
+            if (this.ClassMarkUpAttributesXml.ContainsIgnore && !serializer.GetAttributeTypes().Contains(info.PropertyType))
+            {
+                return;
+            }
+
             if (isList)
             {
                 int totalNumberOfAttributes = 0;
-                // The same lookup runs again for the closing tag, with the index reset to 0, so
-                // the open and close names come from the same query.
+                // Without array markup the wrapper is named after the property; the closing tag
+                // uses the same name.
                 var attribtueElementName = this.ClassMarkUpAttributesXml.GetXmlArrayAttributeValue( ref totalNumberOfAttributes );
+                if (attribtueElementName.Length == 0)
+                {
+                    attribtueElementName = info.Name;
+                }
                 stringStream.AppendFormat("<{0}>", attribtueElementName );
 
                 var value = this.getter.objectGetter(source);
-                foreach (var item in (System.Collections.IEnumerable)value)
+                if (value != null)
                 {
-                    serializer.Serialize(stringStream, item);
+                    foreach (var item in (System.Collections.IEnumerable)value)
+                    {
+                        serializer.Serialize(stringStream, item);
+                    }
                 }
 
-                totalNumberOfAttributes = 0;
-                stringStream.AppendFormat("</{0}>", ClassMarkUpAttributesXml.GetXmlArrayAttributeValue(ref totalNumberOfAttributes));
+                stringStream.AppendFormat("</{0}>", attribtueElementName);
             }
             else
             {
@@ -41,8 +54,13 @@ namespace VelsaVik
 
                 int index = 0;
                 // An index of -1 after this call means no attribute-name override was found. In
-                // that case the property name, or a child element, is used.
+                // that case the property name, or a child element, is used. An override with no
+                // name also takes the property name.
                 var xmlElementName = this.ClassMarkUpAttributesXml.GetXmlAttributeAttribute(ref index);
+                if (xmlElementName.Length == 0)
+                {
+                    xmlElementName = info.Name;
+                }
                 bool isXmlAttributeType = serializer.GetAttributeTypes().Contains(info.PropertyType);
                 if (isXmlAttributeType)
                 {

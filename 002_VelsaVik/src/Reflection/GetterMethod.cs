@@ -150,7 +150,11 @@ namespace VelsaVik.Reflection
                 return dateTimeGetter.Invoke(obj).ToString();
             }
             else
-                return objectGetter.Invoke(obj).ToString();
+            {
+                // A null value gives null, as the String branch does.
+                object value = objectGetter.Invoke(obj);
+                return value == null ? null : value.ToString();
+            }
 
 
         }

@@ -56,10 +56,12 @@ namespace VelsaVik.Reflection
                 }
             }
 
-            // Throws ArgumentOutOfRangeException when the type has no basic-typed property.
-            // Otherwise it marks the last attribute-typed property as the one that closes the
-            // start tag.
-            propertyInfo[propertyInfo.Count-1].IsLastBasicTypeAttribute = true;
+            // Marks the last attribute-typed property as the one that closes the start tag. A type
+            // with no basic-typed property has none, and Serialize closes the tag itself.
+            if (propertyInfo.Count > 0)
+            {
+                propertyInfo[propertyInfo.Count-1].IsLastBasicTypeAttribute = true;
+            }
             propertyInfo.AddRange(nonAttributeCollector.ToArray());
             classAttributes = new Attributes(sourceType.GetCustomAttributes(true));
         }
@@ -81,7 +83,10 @@ namespace VelsaVik.Reflection
             } 
             // Here the order is declaration order, so the flag falls on the last declared property
             // whatever its type.
-            propertyInfo[propertyInfo.Count - 1].IsLastBasicTypeAttribute = true;
+            if (propertyInfo.Count > 0)
+            {
+                propertyInfo[propertyInfo.Count - 1].IsLastBasicTypeAttribute = true;
+            }
 
             classAttributes = new Attributes(sourceType.GetCustomAttributes(true));
         }

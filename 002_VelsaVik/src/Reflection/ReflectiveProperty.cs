@@ -179,15 +179,18 @@ namespace VelsaVik.Reflection
 
         /// <summary>
         /// Writes a wrapper element named after the property with each item serialized inside it. A
-        /// null list throws when it is cast for enumeration.
+        /// null list writes an empty wrapper, and Deserialize then leaves the property unset.
         /// </summary>
         public virtual void WriteList(System.Text.StringBuilder stringStream, object source, VelsaVik.Reflection.Interfaces.ISimpleSerializer serializer)
         {//List is a simple pattern<list, <item>, item>, <item>, item></list>
             stringStream.AppendFormat("<{0}>", info.Name);
             var value = this.getter.objectGetter(source);
-            foreach (var item in (System.Collections.IEnumerable)value)
+            if (value != null)
             {
-                serializer.Serialize(stringStream, item);
+                foreach (var item in (System.Collections.IEnumerable)value)
+                {
+                    serializer.Serialize(stringStream, item);
+                }
             }
             stringStream.AppendFormat("</{0}>", info.Name);
         }

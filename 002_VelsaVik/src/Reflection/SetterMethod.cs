@@ -8,7 +8,8 @@ namespace VelsaVik.Reflection
 {
     /// <summary>
     /// Typed setters compiled from expression trees to avoid boxing and reflection on each call.
-    /// Only the field whose type exactly matches the property type is non-null.
+    /// Only the field whose type matches the property type, or its Nullable underlying type, is
+    /// non-null.
     /// </summary>
     public class SetterMethod
     {
@@ -59,13 +60,16 @@ namespace VelsaVik.Reflection
             {
                 throw new ArgumentException();
             }
-            reflectiveProperty.info.SetValue(parentObject, value, null); 
+            // A property with no setter keeps its uninitialized value.
+            if (reflectiveProperty.info.CanWrite)
+            {
+                reflectiveProperty.info.SetValue(parentObject, value, null);
+            }
         }
 
         /// <summary>
-        /// The value is parsed and then the setter for the tag is called. If the property type does
-        /// not exactly equal the parse type, for example int?, that setter is null and calling it
-        /// throws NullReferenceException. Parse throws FormatException on bad text.
+        /// The value is parsed and then the setter for the tag is called; an int? property uses the
+        /// Int32 setter. Parse throws FormatException on bad text.
         /// </summary>
         public void SetValue(ReflectiveProperty.QuickType type, object parentObject, string value)
         {
@@ -145,20 +149,21 @@ namespace VelsaVik.Reflection
 
         static Func<object, T, object> GetValueSetter<T>(PropertyInfo info)
         {
-            // Returns null unless T is exactly the property type. For a Nullable property, every
-            // typed setter stays null.
-            if (typeof(T) != info.PropertyType) return null;
+            // Returns null unless T is the property type, or for a Nullable property its
+            // underlying type.
+            if (typeof(T) != info.PropertyType && typeof(T) != Nullable.GetUnderlyingType(info.PropertyType)) return null;
 
-            // Returns null for a read-only property or a non-public setter, and the Parameters
-            // call below then throws.
-            var setMethod = info.GetSetMethod();
+            // A read-only property gets no setter.
+            var setMethod = info.GetSetMethod(true);
+            if (setMethod == null) return null;
 
             var parameter = Expression.Parameter(typeof(object), "instance");
             var parameter2 = Expression.Parameter(typeof(T), "parameters");
 
             var callParameters = new List<Expression>();
             var callingParameters = setMethod.GetParameters();
-            callParameters.Add(parameter2);
+            // Converts T to the setter's own parameter type, which differs for a Nullable property.
+            callParameters.Add(Expression.Convert(parameter2, callingParameters[0].ParameterType));
 
             // The instance is converted to the reflected type, so callers must pass an object of
             // that type or the cast throws InvalidCastException.

@@ -14,7 +14,7 @@ namespace VelsaVik.Serialization
         private bool isUsingSerializer = false;
         /// <summary>
         /// This dictionary is static, so every cache instance shares entries by type, whichever
-        /// overload built them. It is not synchronized.
+        /// overload built them. Both overloads lock it while they look up or add an entry.
         /// </summary>
         private static Dictionary<Type, ObjectInfo> objectInfoList = new Dictionary<Type, ObjectInfo>();
 
@@ -24,14 +24,17 @@ namespace VelsaVik.Serialization
             ObjectInfo returnValue = null;
             // The lookup tests source.GetType() but reads by sourceType, so the two must be the
             // same type, or a missing key throws.
-            if (objectInfoList.ContainsKey(source.GetType()))
+            lock (objectInfoList)
             {
-                returnValue = objectInfoList[sourceType];
-            }
-            else
-            {
-                returnValue = new ObjectInfo(sourceType, source, serializer, basicTypes);
-                objectInfoList.Add(sourceType, returnValue);
+                if (objectInfoList.ContainsKey(source.GetType()))
+                {
+                    returnValue = objectInfoList[sourceType];
+                }
+                else
+                {
+                    returnValue = new ObjectInfo(sourceType, source, serializer, basicTypes);
+                    objectInfoList.Add(sourceType, returnValue);
+                }
             }
             return returnValue;
         }
@@ -43,14 +46,17 @@ namespace VelsaVik.Serialization
                 throw new InvalidOperationException("You can not Initialize the Cache with dependancies to serialization and without dependancies or reflection info will not initialized correctly for serialization.");
             }
             ObjectInfo returnValue = null;
-            if (objectInfoList.ContainsKey(source.GetType()))
+            lock (objectInfoList)
             {
-                returnValue = objectInfoList[sourceType];
-            }
-            else
-            {
-                returnValue = new ObjectInfo(source, sourceType);
-                objectInfoList.Add(sourceType, returnValue);
+                if (objectInfoList.ContainsKey(source.GetType()))
+                {
+                    returnValue = objectInfoList[sourceType];
+                }
+                else
+                {
+                    returnValue = new ObjectInfo(source, sourceType);
+                    objectInfoList.Add(sourceType, returnValue);
+                }
             }
             return returnValue;
         }

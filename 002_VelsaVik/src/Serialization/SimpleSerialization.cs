@@ -89,13 +89,12 @@ namespace VelsaVik.Serialization
         }
 
         /// <summary>
-        /// Maps a wrapper element name to an item type name by removing trailing 's' characters.
-        /// For example, "Items" becomes "Item". TrimEnd removes every trailing 's', so "Class"
-        /// becomes "Cla".
+        /// Maps a wrapper element name to an item type name by removing one trailing 's'. For
+        /// example, "Items" becomes "Item" and "Buss" becomes "Bus".
         /// </summary>
         public virtual string ResolveListName(XmlElement element)
         {
-            return element.Name.TrimEnd(new char[] { 's' });
+            return element.Name.EndsWith("s") ? element.Name.Substring(0, element.Name.Length - 1) : element.Name;
         }
 
         public object Deserialize(System.IO.Stream serializationStream, XmlElement element, System.Type type)
@@ -144,12 +143,21 @@ namespace VelsaVik.Serialization
                     }
                     else
                     {
+                        // A child element is matched by the CLR type name of the property, not the
+                        // property name, so properties of the same type take the elements of that
+                        // name in the order they were written; a null one writes none, so the next
+                        // one takes its element.
+                        int occurrence = 0;
+                        for (int k = 0; k < i; ++k)
+                        {
+                            if (info.propertyInfo[k].info.PropertyType == info.propertyInfo[i].info.PropertyType)
+                            {
+                                ++occurrence;
+                            }
+                        }
                         for (int j = 0; j < element.ChildElements.Count; ++j)
                         {
-                            // A child element is matched by the CLR type name of the property, not
-                            // the property name, so two properties of the same type would both
-                            // read the same element.
-                            if (element.ChildElements[j].Name == info.propertyInfo[i].info.PropertyType.Name)
+                            if (element.ChildElements[j].Name == info.propertyInfo[i].info.PropertyType.Name && occurrence-- == 0)
                             {
                                 var o = Deserialize(serializationStream, element.ChildElements[j], info.propertyInfo[i].info.PropertyType);
                                 info.propertyInfo[i].setter.SetValue(info.propertyInfo[i], objectSource, o);
@@ -164,9 +172,10 @@ namespace VelsaVik.Serialization
 
         private void SetProperty(object objectTarget, ReflectiveProperty reflectiveInfo, XmlAttributes attributes)
         {
-            // A missing attribute leaves the property at its uninitialized default.
+            // A missing attribute, or a property with no setter, leaves the property at its
+            // uninitialized default.
             string attribute = attributes[reflectiveInfo.info.Name];
-            if (attribute != null)
+            if (attribute != null && reflectiveInfo.info.CanWrite)
             { 
                 reflectiveInfo.setter.SetValue(reflectiveInfo.type, objectTarget, attribute );
             }
@@ -177,13 +186,17 @@ namespace VelsaVik.Serialization
             var sourceType = source.GetType();
             var objectInfo = reflectionCache.GetCachedObjectInfo(source, sourceType, this, this);
             WriteElementStart(stringStream, sourceType, objectInfo);
+            if (!objectInfo.propertyInfo.Exists(property => property.IsLastBasicTypeAttribute))
+            {
+                stringStream.Append('>');
+            }
             WriteObjectPropertiesToBuilder(stringStream, source, objectInfo);
             WriteElementEnd(stringStream, sourceType, objectInfo);
         }
 
         /// <summary>
         /// The start tag is left open here. WriteXmlAttribute on the last basic-typed property
-        /// appends the closing '&gt;'. If a type has no such property, the tag is never closed.
+        /// appends the closing '&gt;'. If a type has no such property, Serialize closes the tag.
         /// </summary>
         public virtual void WriteElementStart(StringBuilder stringStream, Type sourceType, ObjectInfo objectInfo)
         {

@@ -50,6 +50,11 @@ namespace VelsaVik.XML
                         xmlReader.MoveToElement();
                     }
                     element.IsInitialized = true;
+                    // A self-closing element has no end node, so step back up to its parent here.
+                    if (xmlReader.IsEmptyElement && element.Parent != null)
+                    {
+                        element = element.Parent;
+                    }
                 }
                 else if( xmlReader.NodeType == XmlNodeType.EndElement)
                 {
@@ -157,14 +162,14 @@ namespace VelsaVik.XML
 
         /// <summary>
         /// Columns come from the first attributed element only; an input with no attributed element
-        /// throws at index 0.
+        /// gives an empty table.
         /// </summary>
         public static DataSet ToDataSet(string xmlFragment)
         {
             XmlElements xmlElements = XmlHelpers.GetFlattenedElements(xmlFragment);
             DataSet dataSet = new DataSet();
             dataSet.Tables.Add();
-            XmlAttributes firstAttributes = xmlElements[0].Attributes;
+            XmlAttributes firstAttributes = xmlElements.Count > 0 ? xmlElements[0].Attributes : new XmlAttributes();
             for (int attributeIndex = 0; attributeIndex < firstAttributes.Count; attributeIndex++)
             {
                 XmlAttribute attribute = firstAttributes[attributeIndex];
