@@ -182,6 +182,7 @@ public class SerializerFacadeTests
         public string Name { get; set; }
         public int? Count { get; set; }
         public int NameLength { get { return Name.Length; } }
+        public Car Car { get { return null; } }
     }
 
     [Fact]
@@ -189,7 +190,7 @@ public class SerializerFacadeTests
     {
         Assert.Contains("NameLength=\"3\"", SerializerFacade.SerializeBasic(new Counted() { Name = "abc" }).ToString());
 
-        Counted copy = SerializerFacade.Deserialize<Counted>("<Counted Name=\"abc\" NameLength=\"3\" Count=\"4\"></Counted>");
+        Counted copy = SerializerFacade.Deserialize<Counted>("<Counted Name=\"abc\" NameLength=\"3\" Count=\"4\"><Car wheel=\"1\"></Car></Counted>");
 
         Assert.Equal("abc", copy.Name);
         Assert.Equal(4, copy.Count);
