@@ -27,15 +27,15 @@ namespace VelsaVik
 
             if (isList)
             {
-                int totalNumberOfAttributes = 0;
+                int index = 0;
                 // Without array markup the wrapper is named after the property; the closing tag
                 // uses the same name.
-                var attribtueElementName = this.ClassMarkUpAttributesXml.GetXmlArrayAttributeValue( ref totalNumberOfAttributes );
-                if (attribtueElementName.Length == 0)
+                var attributeElementName = this.ClassMarkUpAttributesXml.GetXmlArrayAttributeValue( ref index );
+                if (attributeElementName.Length == 0)
                 {
-                    attribtueElementName = info.Name;
+                    attributeElementName = info.Name;
                 }
-                stringStream.AppendFormat("<{0}>", attribtueElementName );
+                stringStream.AppendFormat("<{0}>", attributeElementName );
 
                 var value = this.getter.objectGetter(source);
                 if (value != null)
@@ -46,12 +46,10 @@ namespace VelsaVik
                     }
                 }
 
-                stringStream.AppendFormat("</{0}>", attribtueElementName);
+                stringStream.AppendFormat("</{0}>", attributeElementName);
             }
             else
             {
-                int totalNumberOfAttributes = this.ClassMarkUpAttributesXml.Count;
-
                 int index = 0;
                 // An index of -1 after this call means no attribute-name override was found. In
                 // that case the property name, or a child element, is used. An override with no

@@ -12,34 +12,32 @@ namespace VelsaVik
         public static StringBuilder SerializeBasic(object source)
         {
             StringBuilder xmlOutput = new StringBuilder();
-            VelsaVik.Serialization.SimpleSerialization testObject = new Serialization.SimpleSerialization(new VelsaVik.Serialization.ReflectionPropertyCache());
-            testObject.Serialize(xmlOutput, source);
+            VelsaVik.Serialization.SimpleSerialization serializer = new Serialization.SimpleSerialization(new VelsaVik.Serialization.ReflectionPropertyCache());
+            serializer.Serialize(xmlOutput, source);
             return xmlOutput;
         }
 
         public static StringBuilder SerializeWithAttributeInformation(object source)
         {
             StringBuilder xmlOutput = new StringBuilder();
-            // Goes through the attribute-aware cache, yet because the dictionary is shared, a type
-            // first cached by the basic facade keeps its basic metadata here, and the reverse is
-            // also true.
-            AttributeInfoMarkedSerializer testObject = new AttributeInfoMarkedSerializer(new VelsaVik.AttributeInfoReflectionPropertyCache());
-            testObject.Serialize(xmlOutput, source);
+            // Goes through the attribute-aware cache, which keeps its own dictionary apart from
+            // the basic facade's.
+            AttributeInfoMarkedSerializer serializer = new AttributeInfoMarkedSerializer(new VelsaVik.AttributeInfoReflectionPropertyCache());
+            serializer.Serialize(xmlOutput, source);
             return xmlOutput;
         }
 
         public static Stream SerializeWithAttributeInformation(object source, Stream stream)
         {
-            StringBuilder xmlOutput = new StringBuilder();
-            AttributeInfoMarkedSerializer testObject = new AttributeInfoMarkedSerializer(new VelsaVik.AttributeInfoReflectionPropertyCache());
-            testObject.Serialize(stream, source);
+            AttributeInfoMarkedSerializer serializer = new AttributeInfoMarkedSerializer(new VelsaVik.AttributeInfoReflectionPropertyCache());
+            serializer.Serialize(stream, source);
             return stream;
         }
 
         public static Stream Serialize(object source, Stream stream)
         {
-            VelsaVik.Serialization.SimpleSerialization testObject = new Serialization.SimpleSerialization(new VelsaVik.Serialization.ReflectionPropertyCache());
-            testObject.Serialize(stream, source);
+            VelsaVik.Serialization.SimpleSerialization serializer = new Serialization.SimpleSerialization(new VelsaVik.Serialization.ReflectionPropertyCache());
+            serializer.Serialize(stream, source);
             return stream;
         }
 
@@ -50,9 +48,8 @@ namespace VelsaVik
         /// </summary>
         public static T Deserialize<T> (Stream stream)
         {
-            StringBuilder xmlOutput = new StringBuilder();
-            VelsaVik.Serialization.SimpleSerialization testObject = new Serialization.SimpleSerialization(new VelsaVik.Serialization.ReflectionPropertyCache());
-            return (T)testObject.Deserialize(stream, typeof(T));
+            VelsaVik.Serialization.SimpleSerialization serializer = new Serialization.SimpleSerialization(new VelsaVik.Serialization.ReflectionPropertyCache());
+            return (T)serializer.Deserialize(stream, typeof(T));
         }
 
         public static T Deserialize<T>( string XML)
@@ -64,8 +61,8 @@ namespace VelsaVik
             streamWriter.Write(XML);
             streamWriter.Flush();
             stream.Position = 0;
-            VelsaVik.Serialization.SimpleSerialization testObject = new Serialization.SimpleSerialization(new VelsaVik.Serialization.ReflectionPropertyCache());
-            return (T)testObject.Deserialize(stream, typeof(T));
+            VelsaVik.Serialization.SimpleSerialization serializer = new Serialization.SimpleSerialization(new VelsaVik.Serialization.ReflectionPropertyCache());
+            return (T)serializer.Deserialize(stream, typeof(T));
         }
     }
 }

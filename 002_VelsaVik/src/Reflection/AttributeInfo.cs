@@ -27,37 +27,36 @@ namespace VelsaVik.Reflection
         {
             
             // Passing true includes attributes inherited through the property.
-            object[] tempclassAttributes = info.GetCustomAttributes(true);
-            Init(tempclassAttributes);
+            Init(info.GetCustomAttributes(true));
         }
 
-        public Attributes(object[] tempclassAttributes)
+        public Attributes(object[] customAttributes)
         {
-            Init(tempclassAttributes);
+            Init(customAttributes);
         }
 
-        private void Init(object[] tempclassAttributes)
+        private void Init(object[] customAttributes)
         {
-            for (int i = 0; i < tempclassAttributes.Length;i++  )
+            for (int i = 0; i < customAttributes.Length;i++  )
             {
-                if(tempclassAttributes[i] is XmlAttributeAttribute)
+                if(customAttributes[i] is XmlAttributeAttribute)
                 {
                     // Stored under TypeId.ToString(), the full type name, unlike the other
                     // branches that use the short name.
-                    this.Add(new AttributeInfo() { value = ((XmlAttributeAttribute)(tempclassAttributes[i])).AttributeName, attributeTypeName = ((XmlAttributeAttribute)(tempclassAttributes[i])).TypeId.ToString() });
+                    this.Add(new AttributeInfo() { value = ((XmlAttributeAttribute)(customAttributes[i])).AttributeName, attributeTypeName = ((XmlAttributeAttribute)(customAttributes[i])).TypeId.ToString() });
                 }
-                else if( tempclassAttributes[i] is XmlRootAttribute)
+                else if( customAttributes[i] is XmlRootAttribute)
                 {
-                    this.Add(new AttributeInfo() { attributeTypeName = tempclassAttributes[i].GetType().Name, value = ((XmlRootAttribute)(tempclassAttributes[i])).ElementName });
+                    this.Add(new AttributeInfo() { attributeTypeName = customAttributes[i].GetType().Name, value = ((XmlRootAttribute)(customAttributes[i])).ElementName });
 
                 }
-                else if( tempclassAttributes[i] is XmlArrayAttribute)
+                else if( customAttributes[i] is XmlArrayAttribute)
                 {
-                    this.Add(new AttributeInfo() { attributeTypeName = tempclassAttributes[i].GetType().Name, value = ((XmlArrayAttribute)(tempclassAttributes[i])).ElementName });
+                    this.Add(new AttributeInfo() { attributeTypeName = customAttributes[i].GetType().Name, value = ((XmlArrayAttribute)(customAttributes[i])).ElementName });
                 }
                 else
                 {
-                    this.Add(new AttributeInfo() { attributeTypeName = tempclassAttributes[i].GetType().Name });
+                    this.Add(new AttributeInfo() { attributeTypeName = customAttributes[i].GetType().Name });
                 }
                 
             }

@@ -59,69 +59,69 @@ namespace VelsaVik.Reflection
         /// </summary>
         private void InitializeQuickType()
         {
-            System.Type TypeOfT = info.PropertyType;
+            System.Type valueType = info.PropertyType;
             if (info.PropertyType.IsGenericType && info.PropertyType.GetGenericTypeDefinition() == typeof(System.Nullable<>))
             {
-                TypeOfT = info.PropertyType.GetGenericArguments()[0];
+                valueType = info.PropertyType.GetGenericArguments()[0];
             }
              
-            if (TypeOfT == typeof(bool))
+            if (valueType == typeof(bool))
             {
                 type = QuickType.Boolean;
             }
-            else if ( TypeOfT == typeof( byte ) )
+            else if ( valueType == typeof( byte ) )
             {
                 type = QuickType.Byte;
             } 
-            else if ( TypeOfT == typeof( sbyte ) )
+            else if ( valueType == typeof( sbyte ) )
             {
                 type = QuickType.SByte;
             } 
-            else if ( TypeOfT == typeof( char ) )
+            else if ( valueType == typeof( char ) )
             {
                 type = QuickType.Char;
             } 
-            else if ( TypeOfT == typeof( decimal ) )
+            else if ( valueType == typeof( decimal ) )
             {
                 type = QuickType.Decimal;
             } 
-			else if (TypeOfT == typeof( double ) )
+			else if (valueType == typeof( double ) )
 			{
 				type = QuickType.Double;
 			}
-			else if ( TypeOfT == typeof( float ) )
+			else if ( valueType == typeof( float ) )
 			{
 				type = QuickType.Single;
 			}
-			else if (TypeOfT == typeof( int ) )
+			else if (valueType == typeof( int ) )
 			{
 				type = QuickType.Int32;
 			}
-			else if ( TypeOfT == typeof( uint ) )
+			else if ( valueType == typeof( uint ) )
 			{
 				type = QuickType.UInt32;
 			}
-			else if ( TypeOfT == typeof( long ) )
+			else if ( valueType == typeof( long ) )
 			{
 				type = QuickType.Int64;
 			}
-			else if ( TypeOfT == typeof( ulong ) )
+			else if ( valueType == typeof( ulong ) )
 			{
 				type = QuickType.UInt64;
 			}
-			else if ( TypeOfT == typeof( short ) )
+			else if ( valueType == typeof( short ) )
 			{
 				type = QuickType.Int16;
 			}
-			else if ( TypeOfT == typeof( ushort ) )
+			else if ( valueType == typeof( ushort ) )
 			{
 				type = QuickType.UInt16;
 			}
-            else if (TypeOfT == typeof(System.String))
+            else if (valueType == typeof(System.String))
             {
                 type = QuickType.String;
             }
-            else if (TypeOfT == typeof(System.DateTime))
+            else if (valueType == typeof(System.DateTime))
             {
                 type = QuickType.DateTime;
             }

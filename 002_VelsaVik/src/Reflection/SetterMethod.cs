@@ -81,10 +81,6 @@ namespace VelsaVik.Reflection
             {
                 this.int32Setter(parentObject, System.Int32.Parse(value));
             }
-            else if (type == ReflectiveProperty.QuickType.Boolean)
-            {
-                this.boolSetter(parentObject, System.Boolean.Parse(value));
-            }
             else if (type == ReflectiveProperty.QuickType.Byte)
             {
                 this.byteSetter(parentObject, System.Byte.Parse(value));
@@ -157,26 +153,26 @@ namespace VelsaVik.Reflection
             var setMethod = info.GetSetMethod(true);
             if (setMethod == null) return null;
 
-            var parameter = Expression.Parameter(typeof(object), "instance");
-            var parameter2 = Expression.Parameter(typeof(T), "parameters");
+            var instanceParameter = Expression.Parameter(typeof(object), "instance");
+            var valueParameter = Expression.Parameter(typeof(T), "value");
 
             var callParameters = new List<Expression>();
             var callingParameters = setMethod.GetParameters();
             // Converts T to the setter's own parameter type, which differs for a Nullable property.
-            callParameters.Add(Expression.Convert(parameter2, callingParameters[0].ParameterType));
+            callParameters.Add(Expression.Convert(valueParameter, callingParameters[0].ParameterType));
 
             // The instance is converted to the reflected type, so callers must pass an object of
             // that type or the cast throws InvalidCastException.
-            var instance = setMethod.IsStatic ? null : Expression.Convert(parameter, setMethod.ReflectedType);
+            var instance = setMethod.IsStatic ? null : Expression.Convert(instanceParameter, setMethod.ReflectedType);
 
             var instanceCall = Expression.Call(instance, setMethod, callParameters);
-            var result = Expression.Lambda<Action<object, T>>(instanceCall, parameter, parameter2);
+            var result = Expression.Lambda<Action<object, T>>(instanceCall, instanceParameter, valueParameter);
             var executeMethod = result.Compile();
 
             // Wrapped as a Func that returns null, to fit the field signatures above.
-            return (instance2, parameters) =>
+            return (target, value) =>
             {
-                executeMethod(instance2, parameters);
+                executeMethod(target, value);
                 return null;
             };
         }

@@ -259,13 +259,12 @@ namespace VelsaVik.Serialization
         /// </summary>
         public void Serialize(System.IO.Stream serializationStream, object source, int initialCapacity)
         {
-            StringBuilder t = new StringBuilder();
-            t.Capacity = initialCapacity;
-            Serialize(t, source);
+            StringBuilder xmlOutput = new StringBuilder();
+            xmlOutput.Capacity = initialCapacity;
+            Serialize(xmlOutput, source);
 
-            UnicodeEncoding unicode = new UnicodeEncoding();
             StreamWriter streamWriter = new StreamWriter(serializationStream);
-            streamWriter.Write(t.ToString());
+            streamWriter.Write(xmlOutput.ToString());
             streamWriter.Flush();
         }
 

@@ -13,10 +13,9 @@ namespace VelsaVik.XML
         /// Builds a tree and returns the element that is current when input ends, usually the root
         /// element.
         /// </summary>
-        public static XmlElement GetElements(string XmlFragement)
+        public static XmlElement GetElements(string xmlFragment)
         {
-            XmlElements xmlElements = new XmlElements();
-            byte[] encodedBytes = Encoding.UTF8.GetBytes(XmlFragement);
+            byte[] encodedBytes = Encoding.UTF8.GetBytes(xmlFragment);
             MemoryStream memoryStream = new MemoryStream(encodedBytes);
             // XmlReader.Create defaults to a single root, so a fragment with several top-level
             // elements throws.
@@ -105,10 +104,10 @@ namespace VelsaVik.XML
         /// Only elements with at least one attribute are added; nesting is dropped and document
         /// order kept.
         /// </summary>
-        public static XmlElements GetFlattenedElements(string XmlFragement)
+        public static XmlElements GetFlattenedElements(string xmlFragment)
         {
             XmlElements xmlElements = new XmlElements();
-            byte[] encodedBytes = Encoding.UTF8.GetBytes(XmlFragement);
+            byte[] encodedBytes = Encoding.UTF8.GetBytes(xmlFragment);
             MemoryStream memoryStream = new MemoryStream(encodedBytes);
             XmlReader xmlReader = XmlReader.Create(memoryStream);
 
@@ -181,11 +180,11 @@ namespace VelsaVik.XML
                 // Adds an empty row; the row index matches the element index because rows are
                 // added in order.
                 dataSet.Tables[0].Rows.Add(new object[] { });
-                for (int index2 = 0; index2 < xmlElements[index].Attributes.Count; index2++)
+                for (int attributeIndex = 0; attributeIndex < xmlElements[index].Attributes.Count; attributeIndex++)
                 {
                     // Throws when an element has an attribute the first element lacked, since
                     // there is no such column.
-                    dataSet.Tables[0].Rows[index][xmlElements[index].Attributes[index2].Name] = xmlElements[index].Attributes[index2].Value;
+                    dataSet.Tables[0].Rows[index][xmlElements[index].Attributes[attributeIndex].Name] = xmlElements[index].Attributes[attributeIndex].Value;
                 }
             }
 
