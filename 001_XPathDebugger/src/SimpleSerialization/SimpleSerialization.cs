@@ -39,7 +39,7 @@ namespace SimpleSerialization
         public object Deserialize(Stream serializationStream)
         {
             StreamReader reader = new StreamReader(serializationStream);
-            string fromStream = reader.ReadToEnd();
+            reader.ReadToEnd();
 
             return null;
         }
@@ -68,15 +68,15 @@ namespace SimpleSerialization
             StreamWriter writer = new StreamWriter(serializationStream);
 
             writer.Write(string.Format("<{0}>", graph.GetType().Name));
-            StringBuilder bder = new StringBuilder(64);
+            StringBuilder builder = new StringBuilder(64);
             for (int i = 0; i < properties.Length; i++)
             {
                 // Reset rather than reallocated, so one buffer serves every property.
-                bder.Length = 0;
+                builder.Length = 0;
                 // Values go through string.Format, so null prints empty and quotes are not
                 // escaped. A property taking index parameters makes GetValue throw.
-                bder.AppendFormat(" {0}=\"{1}\" ", properties[i].Name, properties[i].GetValue(graph, null));
-                writer.Write(bder);
+                builder.AppendFormat(" {0}=\"{1}\" ", properties[i].Name, properties[i].GetValue(graph, null));
+                writer.Write(builder);
             }
 
             writer.WriteLine(string.Format("</{0}>", graph.GetType().Name));

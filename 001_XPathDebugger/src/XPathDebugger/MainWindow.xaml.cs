@@ -85,7 +85,7 @@ namespace XPathDebugger
         {
             // Replaces the whole data set on each click; GridData then shows the first table of
             // the new set.
-            dsTemp = VelsaVik.XML.XmlHelpers.ToDataSet(VelsaVik.XML.XmlHelpers.GetElementString(this.textBox1.Text.ToString(), GetString(this.textBoxXml)));
+            dsTemp = VelsaVik.XML.XmlHelpers.ToDataSet(VelsaVik.XML.XmlHelpers.GetElementString(this.textBox1.Text, GetString(this.textBoxXml)));
             dataGridResults.ItemsSource = GridData;
         }
 
@@ -147,7 +147,7 @@ namespace XPathDebugger
         private void SetString(System.Windows.Controls.RichTextBox rtb, string value)
         {
             rtb.Document.Blocks.Clear();
-            rtb.Document.Blocks.Add(new Paragraph(new Run(value.ToString())));
+            rtb.Document.Blocks.Add(new Paragraph(new Run(value)));
         }
         #endregion
 
@@ -192,22 +192,22 @@ namespace XPathDebugger
             }
             report.MyCar = car;
             
-            StringBuilder sb1 = SerializerFacade.SerializeBasic(report);
+            StringBuilder basicXml = SerializerFacade.SerializeBasic(report);
             
-            StringBuilder sbtemp = SerializerFacade.SerializeWithAttributeInformation(report);
+            StringBuilder attributeXml = SerializerFacade.SerializeWithAttributeInformation(report);
 
-            string strTest = null;
+            string serializedXml = null;
             // The same stream is read as text and then rewound again so the deserializer starts
             // from the beginning.
-            using (Stream MemStream = VelsaVik.SerializerFacade.Serialize(report, new MemoryStream()))
+            using (Stream memoryStream = VelsaVik.SerializerFacade.Serialize(report, new MemoryStream()))
             {
 
-                strTest = GetStringFromStream(MemStream);
-                MemStream.Position = 0;
-                CashFlowReport report1 = SerializerFacade.Deserialize<CashFlowReport>(MemStream);
+                serializedXml = GetStringFromStream(memoryStream);
+                memoryStream.Position = 0;
+                CashFlowReport deserializedReport = SerializerFacade.Deserialize<CashFlowReport>(memoryStream);
             }            
             // Putting the XML into the box fires TextChanged, which reloads the tree viewer.
-            SetString(textBoxXml, strTest);
+            SetString(textBoxXml, serializedXml);
         }
 
         private void Example1Serialization()
@@ -218,7 +218,7 @@ namespace XPathDebugger
             Car car = new Car() { brake = "5 piston", wheel = "22", Stereo = stereo, IPodConnector = iPodConnector };
             StringBuilder customType = SerializerFacade.SerializeBasic(car);
             
-            Car bbb = SerializerFacade.Deserialize<Car>(customType.ToString());
+            Car deserializedCar = SerializerFacade.Deserialize<Car>(customType.ToString());
         }
     }
 }

@@ -16,14 +16,14 @@ namespace XPathDebugger
         /// <summary>
         /// Get the XmlElements from a Xml fragement
         /// </summary>
-        static XmlElements GetElements(string XmlFragement)
+        static XmlElements GetElements(string xmlFragment)
         {
             // xmlelements
 
             XmlElements elements = new XmlElements();
 
             // get byte of fragment
-            byte[] byteArray = Encoding.UTF8.GetBytes(XmlFragement);
+            byte[] byteArray = Encoding.UTF8.GetBytes(xmlFragment);
 
             // memory stream
             MemoryStream stream = new MemoryStream(byteArray);

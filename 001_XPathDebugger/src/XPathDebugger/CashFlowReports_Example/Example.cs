@@ -84,15 +84,15 @@ namespace XPathDebugger.CashFlowReports_Example
             // warm it up by doing it a few times
             for (int i = 0; i <10; i++)
             {
-                StringWriter sww = new StringWriter();
+                StringWriter stringWriter = new StringWriter();
 
                 // A new XmlSerializer is built on every pass, and DeserializeWithNet builds
                 // another, so construction cost falls inside the .Net figure.
-                XmlSerializer ser = new XmlSerializer(typeof(Example.Car));
+                XmlSerializer serializer = new XmlSerializer(typeof(Example.Car));
 
-                ser.Serialize(sww, car);
+                serializer.Serialize(stringWriter, car);
 
-                carNet = DeserializeWithNet<Example.Car>(sww.ToString());
+                carNet = DeserializeWithNet<Example.Car>(stringWriter.ToString());
             }
 
             sw.Stop();
@@ -155,7 +155,7 @@ namespace XPathDebugger.CashFlowReports_Example
                 car.FactoryDate = DateTime.Now;
             }
             stopWatch.Stop();
-            var diretSetTicks = stopWatch.ElapsedTicks;
+            var directSetTicks = stopWatch.ElapsedTicks;
 
 
 
@@ -163,13 +163,13 @@ namespace XPathDebugger.CashFlowReports_Example
             stopWatch = Stopwatch.StartNew();
             for (int i = 0; i < 1000; i++)
             {
-                ((Func<object, DateTime, object>)objInfo.propertyInfo[0].setter.dateTimeSetter)(car, DateTime.Now);
+                objInfo.propertyInfo[0].setter.dateTimeSetter(car, DateTime.Now);
             }
             stopWatch.Stop();
             var reflectSetTicks = stopWatch.ElapsedTicks;
             // This can be negative. For example, direct 50 and TNT 80 give 30, and TNT 40 gives
             // -10.
-            var diff = reflectSetTicks - diretSetTicks;
+            var diff = reflectSetTicks - directSetTicks;
 
 
 
@@ -256,7 +256,7 @@ namespace XPathDebugger.CashFlowReports_Example
                 val = car.FactoryDate;
             }
             stopWatch.Stop();
-            var diretGetTicks = stopWatch.ElapsedTicks;
+            var directGetTicks = stopWatch.ElapsedTicks;
 
 
 
@@ -264,12 +264,12 @@ namespace XPathDebugger.CashFlowReports_Example
             stopWatch = Stopwatch.StartNew();
             for (int i = 0; i < 1000; i++)
             {
-                // Index 0 has to be a DateTime property for this delegate cast to hold.
-                val = ((Func<object, DateTime>)objInfo.propertyInfo[0].getter.dateTimeGetter)(car);
+                // Index 0 has to be a DateTime property for this getter to be set.
+                val = objInfo.propertyInfo[0].getter.dateTimeGetter(car);
             }
             stopWatch.Stop();
-            var reflectSetTicks = stopWatch.ElapsedTicks;
-            var diff = reflectSetTicks - diretGetTicks;
+            var reflectGetTicks = stopWatch.ElapsedTicks;
+            var diff = reflectGetTicks - directGetTicks;
 
 
 
@@ -283,12 +283,12 @@ namespace XPathDebugger.CashFlowReports_Example
                 val = (DateTime)props[0].GetValue(car, null);
             }
             stopWatch.Stop();
-            var dotnetReflectSetTicks = stopWatch.ElapsedTicks;
+            var dotnetReflectGetTicks = stopWatch.ElapsedTicks;
 
             
             listbox.Items.Add("\tDifference between getting a property directy and using TNT reflection Ticks:" + diff);
             // A negative value means the TNT delegate took longer than .Net reflection.
-            listbox.Items.Add("\tTNT Reflection is faster at getting a property than .Net by Ticks:" + (dotnetReflectSetTicks - reflectSetTicks));
+            listbox.Items.Add("\tTNT Reflection is faster at getting a property than .Net by Ticks:" + (dotnetReflectGetTicks - reflectGetTicks));
 
         }
 

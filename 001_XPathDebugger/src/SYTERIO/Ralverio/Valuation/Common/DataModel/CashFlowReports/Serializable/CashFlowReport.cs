@@ -286,8 +286,7 @@ namespace SYTERIO.Ralverio.Valuation.Common.DataModel.CashFlowReports.Serializab
 
         public StringBuilder ToXml()
         {
-            StringBuilder s = new StringBuilder();
-            return s;
+            return new StringBuilder();
         }
     }
 }
